@@ -94,8 +94,8 @@ namespace Ralrorel.SyncSide
             request.Variables["dateTime"] = Convert.ToDateTime(hotStamp);
 
             var response = DataAccess.QueryCommand(request).GetAwaiter().GetResult();
-            // Throws NullReferenceException if the response carries no data or no customer list,
-            // such as when the query returns errors.
+            // GraphQL errors are raised as one exception, as in IsOnline.
+            if (response.IsError) throw new Exception(string.Join("\n", response.Errors.ToArray()));
             var data = response.data.Customers.Customers;
             // An empty result returns a table with no columns rather than null.
             if (data.Count > 0)

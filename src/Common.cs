@@ -55,7 +55,7 @@ namespace Ralrorel.SyncSide
 
         /// <summary>
         /// CodeBase is a URI; stripping the "file:\" prefix leaves a plain directory path, e.g.
-        /// "file:\C:\app" becomes "C:\app".
+        /// "file:\C:\app" becomes "C:\app", and "file:/app" (Linux) becomes "/app".
         /// </summary>
         public static string AppPath
         {
@@ -63,6 +63,7 @@ namespace Ralrorel.SyncSide
             {
                 var p = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
                 if (p.StartsWith("file:\\")) p = p.Substring(6);
+                else if (p.StartsWith("file:")) p = p.Substring(5);
                 return p;
             }
         }
@@ -89,9 +90,8 @@ namespace Ralrorel.SyncSide
 
         public static void SaveSettings()
         {
-            // Writes under AppPath rather than BaseDirectory, which can differ from where
-            // LoadSettings reads.
-            var settingsFile = Path.Combine(AppPath, SettingsFileName);
+            // Writes to the file LoadSettings reads.
+            var settingsFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SettingsFileName);
             FileStorage.DumpToFile(settingsFile, Settings);
         }
 

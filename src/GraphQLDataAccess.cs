@@ -69,6 +69,9 @@ namespace Ralrorel.SyncSide
         private void DoLogin()
         {
             var token = GetAuthorizeToken().GetAwaiter().GetResult();
+            Token = token;
+            LastLoginStamp = DateTime.Now;
+            _isLoggedIn = true;
             // The returned task is not awaited, so this request runs without waiting for it to
             // finish.
             var foo = GetInfo(token);
