@@ -15,7 +15,7 @@ app.MapPost("/Token", (HttpRequest request, IConfiguration config) =>
     var form = request.Form;
     if (form["client_id"] != config["Client:Id"] || form["client_secret"] != config["Client:Secret"])
         return Results.Unauthorized();
-    return Results.Json(new { access_token = Guid.NewGuid().ToString("N"), token_type = "Bearer", expires_in = 600, scope = form["scope"].ToString() });
+    return Results.Json(new { access_token = Guid.NewGuid().ToString("N"), token_type = "Bearer", expires_in = 600 });
 });
 
 app.Run();
