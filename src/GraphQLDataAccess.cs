@@ -111,8 +111,8 @@ namespace Ralrorel.SyncSide
                     response = await client.PostAsync("Token", requestParams);
                     response.EnsureSuccessStatusCode();
 
-                    // Returns the raw response body, not a parsed token field.
-                    return await response.Content.ReadAsStringAsync();
+                    // Returns the access_token field of the JSON answer.
+                    return (string)Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync())["access_token"];
                 }
             }
             catch (Exception ex)
@@ -134,12 +134,13 @@ namespace Ralrorel.SyncSide
             {
                 string authorization = authorizeToken;
                 client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authorization);
-                client.BaseAddress = new Uri("https://localhost:44334/");
+                client.BaseAddress = new Uri(Common.Settings.AuthUrl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 HttpResponseMessage response = new HttpResponseMessage();
                 response = await client.GetAsync("api/WebApi").ConfigureAwait(false);
                 if (response.IsSuccessStatusCode)
                 {
+                    responseObj = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 }
             }
             return responseObj;

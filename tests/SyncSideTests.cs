@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using CORE.Exceptions;
 using CORE.Synchronizing;
@@ -81,9 +83,18 @@ namespace Ralrorel.SyncSide.Tests
         }
 
         [Fact]
-        public void Login_SucceedsWithTheClientInTheSettings()
+        public async Task Login_SucceedsWithTheClientInTheSettings()
         {
             Assert.True(NewDataAccess().IsOnline().Succeeded);
+
+            // The info asked for after a login comes from the token service, for the bearer of its access token.
+            var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "client_id", Common.Settings.Client_Id }, { "client_secret", Common.Settings.Client_Secret } });
+            using (var http = new HttpClient())
+            {
+                var answer = await (await http.PostAsync(Common.Settings.AuthUrl + "Token", form)).Content.ReadAsStringAsync();
+                var token = (string)Newtonsoft.Json.Linq.JObject.Parse(answer)["access_token"];
+                Assert.Contains(Common.Settings.Client_Id, await GraphQLDataAccess.GetInfo(token));
+            }
         }
 
         [Fact]

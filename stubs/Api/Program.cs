@@ -1,5 +1,6 @@
 // Stand-in for the client's GraphQL API and its token service, for running the plug-in here:
 // customers come from customers.json beside it, the accepted client from appsettings.json.
+using System.Collections.Concurrent;
 using System.Text.Json;
 using GraphQL;
 
@@ -9,14 +10,24 @@ var app = builder.Build();
 
 app.UseGraphQL("/graphql");
 
+// The tokens given out, each with the client it was given to.
+var tokens = new ConcurrentDictionary<string, string>();
+
 // A plain sign-in stand-in: a token for the client in its settings, 401 for anyone else.
 app.MapPost("/Token", (HttpRequest request, IConfiguration config) =>
 {
     var form = request.Form;
     if (form["client_id"] != config["Client:Id"] || form["client_secret"] != config["Client:Secret"])
         return Results.Unauthorized();
-    return Results.Json(new { access_token = Guid.NewGuid().ToString("N"), token_type = "Bearer", expires_in = 600 });
+    var token = Guid.NewGuid().ToString("N");
+    tokens[token] = form["client_id"]!;
+    return Results.Json(new { access_token = token, token_type = "Bearer", expires_in = 600 });
 });
+
+// The info asked for after a login: the client that the bearer's token was given to, 401 for no such token.
+app.MapGet("/api/WebApi", (HttpRequest request) =>
+    tokens.TryGetValue(request.Headers.Authorization.ToString().Replace("Bearer ", ""), out var client)
+        ? Results.Json(new { client }) : Results.Unauthorized());
 
 app.Run();
 
