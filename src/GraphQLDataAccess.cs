@@ -69,12 +69,11 @@ namespace Ralrorel.SyncSide
         private void DoLogin()
         {
             var token = GetAuthorizeToken().GetAwaiter().GetResult();
+            // The info request is waited for, so its failure fails the login before it is recorded.
+            var foo = GetInfo(token).GetAwaiter().GetResult();
             Token = token;
             LastLoginStamp = DateTime.Now;
             _isLoggedIn = true;
-            // The returned task is not awaited, so this request runs without waiting for it to
-            // finish.
-            var foo = GetInfo(token);
         }
 
         /// <summary>
