@@ -87,7 +87,8 @@ namespace Ralrorel.SyncSide.Tests
         {
             Assert.True(NewDataAccess().IsOnline().Succeeded);
 
-            // The info asked for after a login comes from the token service, for the bearer of its access token.
+            // The info asked for after a login comes from the token service, for the bearer of its
+            // access token.
             var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "client_id", Common.Settings.Client_Id }, { "client_secret", Common.Settings.Client_Secret } });
             using (var http = new HttpClient())
             {

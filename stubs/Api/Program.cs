@@ -24,7 +24,8 @@ app.MapPost("/Token", (HttpRequest request, IConfiguration config) =>
     return Results.Json(new { access_token = token, token_type = "Bearer", expires_in = 600 });
 });
 
-// The info asked for after a login: the client that the bearer's token was given to, 401 for no such token.
+// The info asked for after a login: the client that the bearer's token was given to, 401 for no
+// such token.
 app.MapGet("/api/WebApi", (HttpRequest request) =>
     tokens.TryGetValue(request.Headers.Authorization.ToString().Replace("Bearer ", ""), out var client)
         ? Results.Json(new { client }) : Results.Unauthorized());
