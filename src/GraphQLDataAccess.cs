@@ -70,7 +70,7 @@ namespace Ralrorel.SyncSide
         {
             var token = GetAuthorizeToken().GetAwaiter().GetResult();
             // The info request is waited for, so its failure fails the login before it is recorded.
-            var foo = GetInfo(token).GetAwaiter().GetResult();
+            GetInfo(token).GetAwaiter().GetResult();
             Token = token;
             LastLoginStamp = DateTime.Now;
             _isLoggedIn = true;
@@ -97,17 +97,14 @@ namespace Ralrorel.SyncSide
                 request.Add("client_secret", client_secret);
                 request.Add("scope", scope);
 
-                string responseObj = ""; ;
-
                 using (HttpClient client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(Settings.AuthUrl);
                     client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                    HttpResponseMessage response = new HttpResponseMessage();
                     HttpContent requestParams = new FormUrlEncodedContent(request);
                     // Posts form-encoded credentials to the "Token" path relative to AuthUrl; a
                     // non-success status throws and ends in the catch below.
-                    response = await client.PostAsync("Token", requestParams);
+                    HttpResponseMessage response = await client.PostAsync("Token", requestParams);
                     response.EnsureSuccessStatusCode();
 
                     // Returns the access_token field of the JSON answer.
@@ -131,12 +128,10 @@ namespace Ralrorel.SyncSide
 
             using (HttpClient client = new HttpClient())
             {
-                string authorization = authorizeToken;
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authorization);
+                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", authorizeToken);
                 client.BaseAddress = new Uri(Common.Settings.AuthUrl);
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                HttpResponseMessage response = new HttpResponseMessage();
-                response = await client.GetAsync("api/WebApi").ConfigureAwait(false);
+                HttpResponseMessage response = await client.GetAsync("api/WebApi").ConfigureAwait(false);
                 if (response.IsSuccessStatusCode)
                 {
                     responseObj = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
@@ -209,7 +204,6 @@ namespace Ralrorel.SyncSide
 
                 String query = textStreamReader.ReadToEnd();
                 textStreamReader.Close();
-                textStreamReader = null;
 
                 return query;
             }
