@@ -184,10 +184,10 @@ namespace Ralrorel.SyncSide
                 // resources are searched.
                 System.Reflection.Assembly asm = System.Reflection.Assembly.GetCallingAssembly();
 
-                string dataFlow = asm.FullName.Split(',')[0];
+                string assemblyName = asm.FullName.Split(',')[0];
                 string[] resources = asm.GetManifestResourceNames();
 
-                string msgRes = dataFlow + "." + textID;
+                string resourceName = assemblyName + "." + textID;
 
                 foreach (string res in resources)
                 {
@@ -195,11 +195,11 @@ namespace Ralrorel.SyncSide
                     // the default name built above is tried.
                     if (!res.Contains("." + textID)) continue;
 
-                    msgRes = res;
+                    resourceName = res;
                     break;
                 }
 
-                System.IO.Stream stream = asm.GetManifestResourceStream(msgRes);
+                System.IO.Stream stream = asm.GetManifestResourceStream(resourceName);
                 System.IO.StreamReader textStreamReader = new System.IO.StreamReader(stream);
 
                 String query = textStreamReader.ReadToEnd();
